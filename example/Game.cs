@@ -104,7 +104,8 @@ public class Game
 
     static string N(float value)
     {
-        return value.ToString("0.##", CultureInfo.InvariantCulture);
+        float rounded = (float)Math.Round(value, 2);
+        return (rounded == 0f ? 0f : rounded).ToString("0.##", CultureInfo.InvariantCulture);
     }
 
     public static void Main()
