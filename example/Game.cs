@@ -75,6 +75,8 @@ public class Game
             main.buttons[i].onClick.Invoke();
         else if (word == "escape")
             Host.Press(KeyCode.Escape);
+        else if (word == "pause")
+            Host.Send("OnApplicationPause", true);//切到后台
         else if (word == "hit")
         {
             //代替物理引擎的碰撞

@@ -19,8 +19,8 @@ public class DataStore {
        }
        else
        {
-           //存在则打开文档
-           sw = t.AppendText();
+           //存在则覆盖文档
+           sw = t.CreateText();
        }
        //数据写入
        sw.WriteLine(info);

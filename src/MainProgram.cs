@@ -94,22 +94,18 @@ public class MainProgram : MonoBehaviour
 
         //用本地文件存储读取最高分
         PubStaVar.hight = DS.LoadFile(Application.persistentDataPath, "Highest.txt");
-        DS.DeleteFile(Application.persistentDataPath, "Highest.txt");
 
         //读取血能
         manualNum = DS.LoadManual(Application.persistentDataPath, "Manual.txt");
-        DS.DeleteFile(Application.persistentDataPath, "Manual.txt");
         //首次使用,设置血能
         if (manualNum < 0)
             manualNum = 50;
         //读取一次性药物
         One_0 = (int)DS.LoadFile(Application.persistentDataPath, "One_0.txt");
-        DS.DeleteFile(Application.persistentDataPath, "One_0.txt");
         if (One_0 == 0)
         { One_0 = 1; }
 
         One_1 = (int)DS.LoadFile(Application.persistentDataPath, "One_1.txt");
-        DS.DeleteFile(Application.persistentDataPath, "One_1.txt");
         if (One_1 == 0)
         { One_1 = 1; }
         if (One_0 == 2)
@@ -118,10 +114,8 @@ public class MainProgram : MonoBehaviour
         { buttons[8].GetComponent<Image>().color = Color.grey; }
 
         hortationTime = (int)DS.LoadFile(Application.persistentDataPath, "HortationTime.txt");
-        DS.DeleteFile(Application.persistentDataPath, "HortationTime.txt");
 
         LastTime = DS.LoadTime(Application.persistentDataPath, "Time.txt");
-        DS.DeleteFile(Application.persistentDataPath, "Time.txt");
         System.DateTime now = System.DateTime.Now;
         System.TimeSpan ts = now.ToLocalTime() - LastTime;
         //赠送血能页
@@ -139,6 +133,19 @@ public class MainProgram : MonoBehaviour
         Cross_num = 2;  //设置场上横杆最初个数
         AndroidTools.isPay = true;
         isOk = true;
+    }
+    //切到后台时保存,被系统关闭也不丢数据
+    void OnApplicationPause(bool pause)
+    {
+        if (pause)
+        {
+            DS.CreateFile(Application.persistentDataPath, "Highest.txt", PubStaVar.hight.ToString());
+            DS.CreateFile(Application.persistentDataPath, "Manual.txt", manualNum.ToString());
+            DS.CreateFile(Application.persistentDataPath, "HortationTime.txt", hortationTime.ToString());
+            DS.CreateFile(Application.persistentDataPath, "Time.txt", System.DateTime.Now.ToLocalTime().ToString());
+            DS.CreateFile(Application.persistentDataPath, "One_0.txt", One_0.ToString());
+            DS.CreateFile(Application.persistentDataPath, "One_1.txt", One_1.ToString());
+        }
     }
 	//Update每帧函数只用来不断弹出游戏结束界面和实例化横杆并判断是否游戏结束
 	void Update ()

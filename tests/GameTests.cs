@@ -51,7 +51,7 @@ public class GameTests
         Assert.Equal("40", Field(s, "energy"));
         Assert.Contains(Field(s, "timer"), new[] { "23分20秒", "23分19秒" });
         Assert.Equal("buy1", Field(s, "grey"));
-        Assert.Empty(Directory.GetFiles(dir));
+        Assert.Equal(5, Directory.GetFiles(dir).Length);
     }
 
     [Fact]
@@ -202,6 +202,11 @@ public class GameTests
         string s = Launch().State();
         Assert.Equal("40", Field(s, "energy"));
         Assert.Equal("10", Field(s, "highest"));
+        //切到后台时保存，之后被关闭也不丢
+        game = Launch();
+        game.Step("tap");
+        game.Step("pause");
+        Assert.Equal("30", Field(Launch().State(), "energy"));
     }
 
     [Fact]

@@ -242,7 +242,7 @@ namespace UnityEngine
             get
             {
                 if (path == null)
-                    path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "crossbar-game");
+                    path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "crossbar-game");
                 Directory.CreateDirectory(path);
                 return path;
             }

@@ -34,12 +34,12 @@ namespace UnityEngine
         }
 
         //给启用物体上的每个脚本发消息
-        public static void Send(string methodName)
+        public static void Send(string methodName, object value = null)
         {
             foreach (GameObject g in scene.ToArray())
             {
                 if (g.activeSelf)
-                    g.SendMessage(methodName);
+                    g.SendMessage(methodName, value);
             }
         }
 
