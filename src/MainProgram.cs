@@ -93,7 +93,7 @@ public class MainProgram : MonoBehaviour
         DS = new DataStore();
 
         //用本地文件存储读取最高分
-        PubStaVar.hight = DS.LoadFile(Application.persistentDataPath, "Highest.txt");
+        PubStaVar.highest = DS.LoadFile(Application.persistentDataPath, "Highest.txt");
 
         //读取血能
         manualNum = DS.LoadManual(Application.persistentDataPath, "Manual.txt");
@@ -139,7 +139,7 @@ public class MainProgram : MonoBehaviour
     {
         if (pause)
         {
-            DS.CreateFile(Application.persistentDataPath, "Highest.txt", PubStaVar.hight.ToString());
+            DS.CreateFile(Application.persistentDataPath, "Highest.txt", PubStaVar.highest.ToString());
             DS.CreateFile(Application.persistentDataPath, "Manual.txt", manualNum.ToString());
             DS.CreateFile(Application.persistentDataPath, "HortationTime.txt", hortationTime.ToString());
             DS.CreateFile(Application.persistentDataPath, "Time.txt", System.DateTime.Now.ToLocalTime().ToString());
@@ -163,8 +163,8 @@ public class MainProgram : MonoBehaviour
         manualT.text = manualNum.ToString();//刷新血能界面
         //分数显示
         Grade.text = PubStaVar.Score.ToString();
-        highest_Over.text = PubStaVar.hight.ToString();
-        highest_Start.text = PubStaVar.hight.ToString();
+        highest_Over.text = PubStaVar.highest.ToString();
+        highest_Start.text = PubStaVar.highest.ToString();
         Grade_over.text = PubStaVar.Score.ToString();
         //血能消耗计时器计算调用
         Hortation.text = ((1800 - hortationTime)/60).ToString()+"分"+((1800 - hortationTime)%60).ToString()+"秒";
@@ -195,9 +195,9 @@ public class MainProgram : MonoBehaviour
             //把背景按钮关掉
             BJ_Button.SetActive(false);
             //保存最高分
-            if(PubStaVar.Score>PubStaVar.hight)
+            if(PubStaVar.Score>PubStaVar.highest)
             {
-                PubStaVar.hight = PubStaVar.Score;
+                PubStaVar.highest = PubStaVar.Score;
             }
         }
         else
@@ -276,7 +276,7 @@ public class MainProgram : MonoBehaviour
     }
     private void MyListener2()
     {//退出是否键
-        DS.CreateFile(Application.persistentDataPath, "Highest.txt", PubStaVar.hight.ToString());
+        DS.CreateFile(Application.persistentDataPath, "Highest.txt", PubStaVar.highest.ToString());
         DS.CreateFile(Application.persistentDataPath, "Manual.txt", manualNum.ToString());
         DS.CreateFile(Application.persistentDataPath, "HortationTime.txt", hortationTime.ToString());
         DS.CreateFile(Application.persistentDataPath, "Time.txt", System.DateTime.Now.ToLocalTime().ToString());
@@ -519,9 +519,9 @@ public class MainProgram : MonoBehaviour
         }
         else
         {
-            if (PubStaVar.Score > PubStaVar.hight)//保存最高分
+            if (PubStaVar.Score > PubStaVar.highest)//保存最高分
             {
-                PubStaVar.hight = PubStaVar.Score;
+                PubStaVar.highest = PubStaVar.Score;
             }
             ForExit();
         }

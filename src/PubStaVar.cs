@@ -9,6 +9,6 @@ public class PubStaVar{
     public static float cross_sca_y;//缩放Y轴用于正反面
     public static bool isStart = false;//不允许游戏开始
     public static int Score = 0;//分数
-    public static float hight = 0;//最高分
+    public static float highest = 0;//最高分
     public static bool isRestart = false;
 }

@@ -18,7 +18,7 @@ public class GameTests
         Application.persistentDataPath = dir;
         PubStaVar.isDestroy = PubStaVar.isOver = PubStaVar.isPlayerMove = PubStaVar.isInstantiate = PubStaVar.isStart = PubStaVar.isRestart = false;
         PubStaVar.Score = 0;
-        PubStaVar.hight = 0;
+        PubStaVar.highest = 0;
         return new Game();
     }
 
