@@ -12,16 +12,8 @@ public class DataStore {
     {
        StreamWriter sw;
        FileInfo t = new FileInfo(path + "/" + name);
-       if (!t.Exists)
-       {
-           //不存在则创建文档
-           sw = t.CreateText();
-       }
-       else
-       {
-           //存在则覆盖文档
-           sw = t.CreateText();
-       }
+       //不存在则创建文档,存在则覆盖
+       sw = t.CreateText();
        //数据写入
        sw.WriteLine(info);
        //关闭流
