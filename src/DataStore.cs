@@ -103,10 +103,4 @@ public class DataStore {
         if (line == null) return -1;
         else return manual;
     }
-
-    //删除文件
-    public void DeleteFile(string path, string name)
-    {
-        File.Delete(path + "/" + name);
-    }
 }
